@@ -37,7 +37,7 @@ namespace plugins
 			
 			System.IO.Stream xml = new System.IO.MemoryStream(512000);
 			XmlSerializer serializer = new XmlSerializer(typeof(importacao));
-			serializer.Serialize(xml, imp);
+			serializer.Serialize(new XmlTextWriter(xml, null) { Formatting = Formatting.Indented }, imp);
 			xml.Seek(0, SeekOrigin.Begin);
 			Byte[] contents = new Byte[xml.Length];
 			xml.Read(contents, 0, (int)xml.Length);
@@ -61,11 +61,11 @@ namespace plugins
 			{
 				arq += ".xml";
 			}
-			StreamWriter fp = new StreamWriter(url + "\\" + arq, false, Encoding.GetEncoding("ISO-8859-1"));
+			StreamWriter fp = new StreamWriter(Path.Combine(url, arq), false, Encoding.GetEncoding("ISO-8859-1"));
 			fp.WriteLine(doc.OuterXml);
 			fp.Close();
 
-			resposta = "<EnviarLoteRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\"><ListaMensagemRetorno><MensagemRetorno><Codigo>00</Codigo><Mensagem>Arquivo " + url + "\\" + arq + " gerado com sucesso</Mensagem></MensagemRetorno></ListaMensagemRetorno></EnviarLoteRpsResposta>";
+			resposta = "<EnviarLoteRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\"><ListaMensagemRetorno><MensagemRetorno><Codigo>00</Codigo><Mensagem>Arquivo " + Path.Combine(url, arq) + " gerado com sucesso</Mensagem></MensagemRetorno></ListaMensagemRetorno></EnviarLoteRpsResposta>";
 		}
 		#endregion
 
@@ -112,13 +112,12 @@ namespace plugins
 		#region funcoes/rotinas privadas
 		private importacao ConverteEnviarLoteRpsEnvio(BeltaroEnviarLoteRpsEnvio envio, EnviarLoteRpsEnvio orig)
 		{
-			int codigoMunEnvio = 0, codigoMunEntrega = 0;
-			string municipioUf = "";
-
 			importacao imp = new importacao();
 			imp.items = new importacaoNota[orig.LoteRps.QuantidadeRps];
 			for (int i = 0; i < orig.LoteRps.QuantidadeRps; i++)
 			{
+				int codigoMunEnvio = 0, codigoMunEntrega = 0;
+				string municipioUf = "";
 				tcInfRps rps = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Rps;
 				tcInfDeclaracaoPrestacaoServico dps = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico;
 				tcDadosServico servico = dps.Servico;
