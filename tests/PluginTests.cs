@@ -44,11 +44,11 @@ namespace tests
 
 			// CNPJ no mesmo município, ISS retido, deduções
 			Assert.Equal("12.345.678/0001-95", notas[0].tomador_cnpjcpf);
-			Assert.Equal((45m, 0m, 100m, 1000m), (notas[0].issretido, notas[0].valoriss, notas[0].valordeducoes, notas[0].basecalculo));
+			Assert.Equal((45m, 0m, 100m, 900m), (notas[0].issretido, notas[0].valoriss, notas[0].valordeducoes, notas[0].basecalculo));
 			Assert.Equal(("D", ""), (notas[0].localservico, notas[0].localservico_municipio_uf));
 			// CPF em outro município, descontos
 			Assert.Equal("123.456.789-09", notas[1].tomador_cnpjcpf);
-			Assert.Equal((0m, 25m, 0m, 450m), (notas[1].issretido, notas[1].valoriss, notas[1].valordeducoes, notas[1].basecalculo));
+			Assert.Equal((0m, 25m, 0m, 480m), (notas[1].issretido, notas[1].valoriss, notas[1].valordeducoes, notas[1].basecalculo));
 			Assert.Equal(("F", "São Paulo/SP"), (notas[1].localservico, notas[1].localservico_municipio_uf));
 			// sem tomador: valores padrão, nada herdado da nota anterior
 			Assert.Equal(("00.000.000/0000-00", "00000-000"), (notas[2].tomador_cnpjcpf, notas[2].tomador_cep));

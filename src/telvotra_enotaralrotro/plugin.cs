@@ -174,7 +174,7 @@ namespace plugins
 				if (valores.ValorDeducoesSpecified)
 					valDedu = valores.ValorDeducoes;
 				imp.items[i].valordeducoes = Convert.ToDecimal(valDedu.ToString("N2"));
-				decimal valBasecalc = valores.ValorServicos - valores.DescontoIncondicionado - valores.DescontoCondicionado;
+				decimal valBasecalc = valores.ValorServicos - valDedu - valores.DescontoIncondicionado;
 				imp.items[i].basecalculo = Convert.ToDecimal(valBasecalc.ToString("N2"));
 				if (dps.Servico.IssRetido == 1)
 				{
