@@ -56,7 +56,6 @@ namespace nfsetipos
 		public bool ValorDeducoesSpecified;
 		public decimal ValorIss;
 		public decimal DescontoIncondicionado;
-		public decimal DescontoCondicionado;
 	}
 
 	public class tcDadosTomador
